@@ -146,16 +146,9 @@ namespace Game
                 }
             }
             bool rebuild = false;
-            if (turns + score > 25)
+            if (turns + score > 100)
             {
-                if (UnityEngine.Random.Range(0, 100) < 25)
-                {
-                    rebuild = true;
-                }
-            }
-            else if(turns + score > 50)
-            {
-                if (UnityEngine.Random.Range(0, 100) < 35)
+                if (UnityEngine.Random.Range(0, 100) < 55)
                 {
                     rebuild = true;
                 }
@@ -167,9 +160,16 @@ namespace Game
                     rebuild = true;
                 }
             }
-            else if(turns + score > 100)
+            else if(turns + score > 50)
             {
-                if (UnityEngine.Random.Range(0, 100) < 55)
+                if (UnityEngine.Random.Range(0, 100) < 35)
+                {
+                    rebuild = true;
+                }
+            }
+            else if(turns + score > 25)
+            {
+                if (UnityEngine.Random.Range(0, 100) < 25)
                 {
                     rebuild = true;
                 }
@@ -198,25 +198,25 @@ namespace Game
             {
                 int length = 1;
                 int turn = 6;
-                if (turns + score > 25)
+                if (turns + score > 100)
                 {
-                    length += UnityEngine.Random.Range(1, 4);
-                    turn -= UnityEngine.Random.Range(1, 4);
-                }
-                else if (turns + score > 50)
-                {
-                    length += UnityEngine.Random.Range(2, 5);
-                    turn -= UnityEngine.Random.Range(2, 5);
+                    length += UnityEngine.Random.Range(4, 8);
+                    turn -= UnityEngine.Random.Range(4, 6);
                 }
                 else if (turns + score > 75)
                 {
                     length += UnityEngine.Random.Range(3, 6);
                     turn -= UnityEngine.Random.Range(3, 5);
                 }
-                else if (turns + score > 100)
+                else if (turns + score > 50)
                 {
-                    length += UnityEngine.Random.Range(4, 8);
-                    turn -= UnityEngine.Random.Range(4, 6);
+                    length += UnityEngine.Random.Range(2, 5);
+                    turn -= UnityEngine.Random.Range(2, 5);
+                }
+                else if (turns + score > 25)
+                {
+                    length += UnityEngine.Random.Range(1, 4);
+                    turn -= UnityEngine.Random.Range(1, 4);
                 }
                 else
                 {
@@ -231,24 +231,24 @@ namespace Game
             {
                 int oh = 4;
                 int ofh = 2;
-                if (turns + score > 25)
+                if (turns + score > 100)
                 {
-                    oh += UnityEngine.Random.Range(1, 3);
-                }
-                else if (turns + score > 50)
-                {
-                    oh += UnityEngine.Random.Range(1, 4);
-                    ofh += UnityEngine.Random.Range(1, 3);
+                    oh += UnityEngine.Random.Range(4, 7);
+                    ofh += UnityEngine.Random.Range(3, 6);
                 }
                 else if (turns + score > 75)
                 {
                     oh += UnityEngine.Random.Range(2, 5);
                     ofh += UnityEngine.Random.Range(1, 4);
                 }
-                else if (turns + score > 100)
+                else if (turns + score > 50)
                 {
-                    oh += UnityEngine.Random.Range(4, 7);
-                    ofh += UnityEngine.Random.Range(3, 6);
+                    oh += UnityEngine.Random.Range(1, 4);
+                    ofh += UnityEngine.Random.Range(1, 3);
+                }
+                else if (turns + score > 25)
+                {
+                    oh += UnityEngine.Random.Range(1, 3);
                 }
                 oh -= ofh;
                 if (oh <= 0)
@@ -264,21 +264,21 @@ namespace Game
                         SetRail(up + i, py, new Rail(2));
                     }
                 }
-                if (turns + score > 25)
+                if (turns + score > 100)
                 {
-                    fallingRailTurn = UnityEngine.Random.Range(3, 6);
-                }
-                else if (turns + score > 50)
-                {
-                    fallingRailTurn = UnityEngine.Random.Range(3, 5);
+                    fallingRailTurn = UnityEngine.Random.Range(2, 4);
                 }
                 else if (turns + score > 75)
                 {
                     fallingRailTurn = UnityEngine.Random.Range(2, 5);
                 }
-                else if (turns + score > 100)
+                else if (turns + score > 50)
                 {
-                    fallingRailTurn = UnityEngine.Random.Range(2, 4);
+                    fallingRailTurn = UnityEngine.Random.Range(3, 5);
+                }
+                else if (turns + score > 25)
+                {
+                    fallingRailTurn = UnityEngine.Random.Range(3, 6);
                 }
                 else
                 {
