@@ -282,6 +282,7 @@ public class GameTests
         for (int i = 0; i < 20; i++)
         {
             (game.score, game.fallingRailTurn) = (200, 0);
+            game.trains.Clear();
             game.RunATurn();
             Assert.InRange(game.fallingRailTurn, 2, 3);
         }
