@@ -104,8 +104,8 @@ public static class Program
         Block[] blocks = Object.FindObjectsOfType<Block>();
         int[] columns = blocks.Select(b => (int)b.position.x).Distinct().OrderBy(x => Game.Game.ToPosition(new Vector2(x, 0)).x).ToArray();
         int top = (int)blocks.Min(b => b.position.y) - 1, bottom = (int)blocks.Max(b => b.position.y) + 1;
-        s.AppendLine("help panel: " + (Find<HelpText>().transform.localPosition == new Vector3(0, 0, 0) ? "out"
-            : Find<HelpText>().transform.localPosition == new Vector3(-1600, 0, 0) ? "hidden" : "moving"));
+        Vector3 help = Find<HelpText>().transform.localPosition;
+        s.AppendLine("help panel: " + (help == new Vector3(0, 0, 0) ? "out" : help == new Vector3(-1600, 0, 0) ? "hidden" : "moving"));
         s.AppendLine("block X Y:" + string.Concat(columns.Select(x => $"  {x}  ")));
         for (int y = top; y <= bottom; y++)
         {
