@@ -123,7 +123,7 @@ public class GameTests
         Assert.Same(game.resource.nonetile, Tile(block.gameObject));
         Assert.NotSame(rail, slot.rail);
         Assert.Same(game.resource.rail[slot.rail.id], slot.railImage.sprite);
-        Assert.Same(game.resource.none, slot.chosen.GetComponent<Image>().sprite);
+        Assert.Same(game.resource.none, Tile(slot.chosen));
 
         slot.Chosen();
         block.Chosen();
