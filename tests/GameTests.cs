@@ -164,8 +164,10 @@ public class GameTests
         Put(game, 0, 7, Vector2.right);   // over the side: -15
         Put(game, 5, 4, Vector2.down);    // these two meet: -30
         Put(game, 4, 5, Vector2.left);
+        Put(game, 1, 9, Vector2.down);    // and these two in the last row: -30
+        Put(game, 0, 10, Vector2.left);
         game.RunATurn();
-        Assert.Equal(-50, game.score);
+        Assert.Equal(-80, game.score);
         Assert.Equal(new[] { curved }, game.trains);
         Assert.Equal((new Vector2(2, 5), Vector2.right), (curved.position, curved.vec));
         game.RunATurn();

@@ -64,7 +64,7 @@ namespace Game
             Run();
             for (int i = 0; i < 7; i++)
             {
-                for (int j = 2; j < 10; j++)
+                for (int j = 2; j < 11; j++)
                 {
                     if (hastrain[i][j] > 1)
                     {

@@ -13,7 +13,7 @@ namespace Game
                 Vector2.up,
                 Vector2.down
             };
-            id = 2;
+            id = 1;
         }
         public Rail(int tid)
         {
