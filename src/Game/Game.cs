@@ -91,7 +91,7 @@ namespace Game
                 {
                     if ((int)train.position.x % 2 == 0)
                     {
-                        ft.Add(train); ;
+                        ft.Add(train);
                     }
                     else
                     {
