@@ -83,27 +83,27 @@ namespace Game
                     }
                 }
             }
-            List<Train> rt = new List<Train>();
-            List<Train> ft = new List<Train>();
+            List<Train> boomTrains = new List<Train>();
+            List<Train> finishTrains = new List<Train>();
             foreach (Train train in trains)
             {
                 if ((int)train.position.y == 11)
                 {
                     if ((int)train.position.x % 2 == 0)
                     {
-                        ft.Add(train);
+                        finishTrains.Add(train);
                     }
                     else
                     {
-                        rt.Add(train);
+                        boomTrains.Add(train);
                     }
                 }
             }
-            foreach (Train train in rt)
+            foreach (Train train in boomTrains)
             {
                 Boom(train);
             }
-            foreach (Train train in ft)
+            foreach (Train train in finishTrains)
             {
                 Finish(train);
             }
@@ -124,18 +124,18 @@ namespace Game
                         trains[id].game = this;
                         if (hastrain[2 * i][2] == 1)//Already connected
                         {
-                            Train fi = null;
+                            Train last = null;
                             foreach (Train train in trains)
                             {
                                 if (train.position == new Vector2(2 * i, 2) && train.next == null)
                                 {
-                                    fi = train;
+                                    last = train;
                                     break;
                                 }
                             }
-                            if (fi != null)
+                            if (last != null)
                             {
-                                trains[id].Link(fi);
+                                trains[id].Link(last);
                             }
                         }
                     }
@@ -181,16 +181,16 @@ namespace Game
                     rebuild = true;
                 }
             }
-            bool sb = true;
+            bool allEntered = true;
             foreach(int i in enterLength)
             {
                 if(i != 0)
                 {
-                    sb = false;
+                    allEntered = false;
                     break;
                 }
             }
-            if(sb)
+            if(allEntered)
             {
                 rebuild = true;
             }
@@ -229,39 +229,39 @@ namespace Game
             }
             if (fallingRailTurn == 0)
             {
-                int oh = 4;
-                int ofh = 2;
+                int railLength = 4;
+                int rowCount = 2;
                 if (turns + score > 100)
                 {
-                    oh += UnityEngine.Random.Range(4, 7);
-                    ofh += UnityEngine.Random.Range(3, 6);
+                    railLength += UnityEngine.Random.Range(4, 7);
+                    rowCount += UnityEngine.Random.Range(3, 6);
                 }
                 else if (turns + score > 75)
                 {
-                    oh += UnityEngine.Random.Range(2, 5);
-                    ofh += UnityEngine.Random.Range(1, 4);
+                    railLength += UnityEngine.Random.Range(2, 5);
+                    rowCount += UnityEngine.Random.Range(1, 4);
                 }
                 else if (turns + score > 50)
                 {
-                    oh += UnityEngine.Random.Range(1, 4);
-                    ofh += UnityEngine.Random.Range(1, 3);
+                    railLength += UnityEngine.Random.Range(1, 4);
+                    rowCount += UnityEngine.Random.Range(1, 3);
                 }
                 else if (turns + score > 25)
                 {
-                    oh += UnityEngine.Random.Range(1, 3);
+                    railLength += UnityEngine.Random.Range(1, 3);
                 }
-                oh -= ofh;
-                if (oh <= 0)
-                    oh = 2;
-                if (oh > 7)
-                    oh = 7;
-                for (int j = 0; j < ofh; j++)
+                railLength -= rowCount;
+                if (railLength <= 0)
+                    railLength = 2;
+                if (railLength > 7)
+                    railLength = 7;
+                for (int j = 0; j < rowCount; j++)
                 {
-                    int up = UnityEngine.Random.Range(0, 7 - oh + 1);
+                    int startX = UnityEngine.Random.Range(0, 7 - railLength + 1);
                     int py = UnityEngine.Random.Range(3, 10);
-                    for (int i = 0; i < oh; i++)
+                    for (int i = 0; i < railLength; i++)
                     {
-                        SetRail(up + i, py, new Rail(2));
+                        SetRail(startX + i, py, new Rail(2));
                     }
                 }
                 if (turns + score > 100)
