@@ -347,46 +347,46 @@ namespace Game
             {
                 rails[i] = new Rail[15];
             }
-            int para = 100;
+            int spacing = 100;
             blocks = new Block[7][];
-            for (int i = 0; i <= 600 / para; i++)
+            for (int i = 0; i <= 600 / spacing; i++)
             {
                 blocks[i] = new Block[15];
-                for (int j = 2; j < 1200 / para - 1; j++)
+                for (int j = 2; j < 1200 / spacing - 1; j++)
                 {
                     GameObject o = Instantiate(Block, Map.transform, false);
                     blocks[i][j] = o.GetComponent<Block>();
                     o.GetComponent<Block>().game = this;
                     o.GetComponent<Block>().position = new Vector2(i, j);
-                    o.transform.localPosition = new Vector3(300 - i * para, 600 - j * para, 0);
+                    o.transform.localPosition = new Vector3(300 - i * spacing, 600 - j * spacing, 0);
                 }
             }
 
             exits = new GameObject[4];
-            for (int i = 0; i <= 600 / para; i += 2)
+            for (int i = 0; i <= 600 / spacing; i += 2)
             {
                 GameObject o = Instantiate(Exit, Map.transform, false);
-                o.transform.localPosition = new Vector3(300 - i * para, -510, 0);
+                o.transform.localPosition = new Vector3(300 - i * spacing, -510, 0);
                 exits[i / 2] = o;
             }
 
             entries = new GameObject[4];
-            for (int i = 0; i <= 600 / para; i += 2)
+            for (int i = 0; i <= 600 / spacing; i += 2)
             {
                 GameObject o = Instantiate(Entry, Map.transform, false);
-                o.transform.localPosition = new Vector3(300 - i * para, 510, 0);
+                o.transform.localPosition = new Vector3(300 - i * spacing, 510, 0);
                 o.GetComponent<Entry>().game = this;
                 o.GetComponent<Entry>().position = new Vector2(i, 1);
                 o.GetComponent<Entry>().id = i / 2;
                 entries[i / 2] = o;
             }
 
-            para = 120;
+            spacing = 120;
 
-            for (int i = 1; i <= 600 / para; i++)
+            for (int i = 1; i <= 600 / spacing; i++)
             {
                 GameObject o = Instantiate(RailBlock, Control.transform, false);
-                o.transform.localPosition = new Vector3(300 - i * para - para / 2, 0, 0);
+                o.transform.localPosition = new Vector3(300 - i * spacing - spacing / 2, 0, 0);
                 o.GetComponent<RailBlock>().game = this;
                 o.GetComponent<RailBlock>().rail = new Rail(UnityEngine.Random.Range(1, 11));
             }
@@ -488,8 +488,8 @@ namespace Game
         }
         static public Vector3 ToPosition(Vector2 position)
         {
-            int para = 100;
-            return new Vector3(300 - position.x * para, 600 - position.y * para, 0);
+            int spacing = 100;
+            return new Vector3(300 - position.x * spacing, 600 - position.y * spacing, 0);
         }
     }
 }
